@@ -10,7 +10,7 @@ using UnityEngine.UI;
 public static class Office {
 	public const string SceneName = "Office";
 	public const float FrameTime = 1f / 60f;
-	const string Usage = "usage: wait S | click 1-3 | mouse X Y | key F12 | key Escape";
+	const string Commands = "wait S | click 1-3 | mouse X Y | key F12 | key Escape";
 
 	/// <summary>The item placeholders: one for each objAssetName in ObjectsXml, and the fallback.</summary>
 	static readonly string[] itemAssets = { "Wallet", "Parcel", "Contract", "Letter", "Stapler", "DEFAULT" };
@@ -136,11 +136,11 @@ public static class Office {
 
 	static void Main () {
 		Start ();
-		Console.WriteLine (Usage);
+		Console.WriteLine ("commands: " + Commands);
 		string line;
 		while (Application.isPlaying && (line = Console.ReadLine ()) != null) {
 			Console.WriteLine ("> " + line);
-			Console.WriteLine (Command (line) ? View () : Usage);
+			Console.WriteLine (Command (line) ? View () : "usage: " + Commands);
 		}
 		if (!Application.isPlaying) {
 			Console.WriteLine ("The game has quit.");
