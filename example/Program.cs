@@ -98,6 +98,9 @@ public static class Office {
 
 	public static GameObject Find (string name) => Array.Find (SceneManager.GetActiveScene ().GetRootGameObjects (), o => o.name == name);
 
+	/// <summary>The name of the item in the tube, the copy that the tube made; null before the first.</summary>
+	public static string Item () => Array.Find (SceneManager.GetActiveScene ().GetRootGameObjects (), o => o.name.EndsWith ("(Clone)"))?.name;
+
 	/// <summary>The monitor's option text, "(logo)", or "" for nothing.</summary>
 	public static string Shown (optionsMonitorScript monitor) =>
 		monitor.optionTextActual.gameObject.activeSelf ? monitor.optionTextActual.text : monitor.logoObj.activeSelf ? "(logo)" : "";
@@ -105,12 +108,11 @@ public static class Office {
 	/// <summary>What the screen shows, one line for each part of the office.</summary>
 	public static string View () {
 		GameController controller = GameObject.FindWithTag ("GameController").GetComponent<GameController> ();
-		GameObject item = Array.Find (SceneManager.GetActiveScene ().GetRootGameObjects (), o => o.name.EndsWith ("(Clone)"));
 		Vector3 camera = GameObject.FindWithTag ("Player").transform.eulerAngles;
 		radioScript radio = controller.radio;
 		return string.Format (CultureInfo.InvariantCulture,
 			"--- {0:0.00} s\n  tube:      {1}\n  monitor 1: {2}\n  monitor 2: {3}\n  monitor 3: {4}\n  radio:     {5}\n  ticker:    {6}\n  mail:      {7}\n  camera:    pitch {8}, yaw {9}",
-			Time.time, item?.name, Shown (controller.option1Monitor), Shown (controller.option2Monitor), Shown (controller.option3Monitor),
+			Time.time, Item (), Shown (controller.option1Monitor), Shown (controller.option2Monitor), Shown (controller.option3Monitor),
 			radio.textCanvas.activeSelf ? radio.radioTextActual.text : "", controller.newsScreen.tickerTextActual.text,
 			controller.newsScreen.mailTextActual.text, camera.x, camera.y);
 	}

@@ -29,7 +29,7 @@ public class GameTests {
 
 	static string[] Monitors => new[] { Controller.option1Monitor, Controller.option2Monitor, Controller.option3Monitor }.Select (Office.Shown).ToArray ();
 
-	static string Item => Array.Find (UnityEngine.SceneManagement.SceneManager.GetActiveScene ().GetRootGameObjects (), o => o.name.EndsWith ("(Clone)"))?.name;
+	static string Item => Office.Item ();
 
 	static bool RadioShows => Controller.radio.textCanvas.activeSelf;
 
