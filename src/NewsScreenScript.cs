@@ -42,8 +42,7 @@ public class NewsScreenScript : MonoBehaviour {
 	/// optionNr is accepted but not used here.
 	/// </summary>
 	public void NewMail(string mailText, string optionNr){
-		string mText = mailText;
-		mailTextActual.text = mText;
+		mailTextActual.text = mailText;
 
 		audioSource.PlayOneShot (mailSound);
 	}
