@@ -38,12 +38,12 @@ public class xmlReaderScript : MonoBehaviour {
 				for (int j = 0; j < optionsNode.ChildNodes.Count; j++) {
 					objAttributes = optionsNode.ChildNodes[j].Attributes;
 
-					XmlNode optionTextNode = optionsNode.ChildNodes [j];
+					XmlNode optionNode = optionsNode.ChildNodes [j];
 					PlayerOption option = new PlayerOption(objectName);
 					option.optionId = objAttributes["opId"].Value;
 
-					for (int k = 0; k < optionTextNode.ChildNodes.Count; k++) {
-						XmlNode currentTextNode = optionTextNode.ChildNodes [k];
+					for (int k = 0; k < optionNode.ChildNodes.Count; k++) {
+						XmlNode currentTextNode = optionNode.ChildNodes [k];
 						string nodeName = currentTextNode.Name;
 						string nodeText = currentTextNode.InnerText;
 
@@ -94,8 +94,8 @@ public class xmlReaderScript : MonoBehaviour {
 		// Int overload: index 0 to childNum-1. An empty root leaves none to pick.
 		int randNum = Random.Range (0, childNum);
 
-			XmlAttributeCollection objAttributes = objAssets.ChildNodes[randNum].Attributes;
-			r = objAttributes["objName"].Value;
+		XmlAttributeCollection objAttributes = objAssets.ChildNodes[randNum].Attributes;
+		r = objAttributes["objName"].Value;
 
 		return r;
 	}
